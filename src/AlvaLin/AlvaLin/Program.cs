@@ -28,12 +28,12 @@ namespace AlvaLin
                                                   
             ");
             System.Threading.Thread.Sleep(1000);
-            string domain = "https://downloads.example/app/master/";
+            string domain = args.Length > 0 ? args[0] : "https://downloads.example/app/master/";
             var files = new string[] { "MELNERAUtilities.dll", "Solvovia.Win.exe", "Solvovia.Module.dll", "Solvovia.Module.Win.dll", "Model.xafml" };
             foreach (string file in files)
             {
                 var currentFolder = Environment.CurrentDirectory;
-                var filePath = currentFolder + string.Format(@"\{0}", file);
+                var filePath = Path.Combine(currentFolder, file);
                 if (File.Exists(filePath))
                 {
                     File.Delete(filePath);
@@ -47,7 +47,7 @@ namespace AlvaLin
                     ServicePointManager.Expect100Continue = true;
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     client.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 6.1; Win64; x64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/46.0.2490.33 Safari/537.36");
-                    client.DownloadFile(downloadUri, currentFolder + string.Format(@"\{0}", file));
+                    client.DownloadFile(downloadUri, filePath);
                     System.Console.WriteLine("Hoan thanh tai file: " + file);
                     System.Console.WriteLine("-------------------------------");                    
                 }
