@@ -36,7 +36,7 @@ namespace AlvaLin
                 var filePath = Path.Combine(currentFolder, file);
                 if (File.Exists(filePath))
                 {
-                    File.Delete(filePath);
+                    File.Copy(filePath, filePath + ".bak", true);
                 }
                 string downloadLink = domain + file;
                 try
@@ -48,11 +48,16 @@ namespace AlvaLin
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     client.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 6.1; Win64; x64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/46.0.2490.33 Safari/537.36");
                     client.DownloadFile(downloadUri, filePath);
+                    File.Delete(filePath + ".bak");
                     System.Console.WriteLine("Hoan thanh tai file: " + file);
                     System.Console.WriteLine("-------------------------------");                    
                 }
                 catch (Exception ex)
                 {
+                    if (File.Exists(filePath + ".bak"))
+                    {
+                        File.Copy(filePath + ".bak", filePath, true);
+                    }
                     System.Console.WriteLine("Phat sinh loi! Hay kiem tra ket noi internet.");
                     System.Console.WriteLine(ex);
                     System.Console.ReadKey();
