@@ -9,8 +9,8 @@ namespace AlvaLin
     {
         static void Main(string[] args)
         {
-            Process[] locate = Process.GetProcessesByName("Solvovia.Win");
-            foreach (var item in locate)
+            Process[] processes = Process.GetProcessesByName("Solvovia.Win");
+            foreach (var item in processes)
             {
                 item.Kill();
             }
